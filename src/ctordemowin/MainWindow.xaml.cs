@@ -175,8 +175,7 @@ namespace ctordemowin
 
 
         /// <summary>
-        /// Pulls every visible value from the party by key after each command; the guest timer, add
-        /// and move texts are not refreshed here.
+        /// Pulls every visible value from the party by key after each command.
         /// </summary>
         private void bind()
         {
@@ -194,6 +193,9 @@ namespace ctordemowin
             OwnerTimer.Text = party.port<string>("owner.timer");
             OwnerAdd.Text = party.port<string>("owner.add");
             OwnerMove.Text = party.port<string>("owner.move");
+            GuestTimer.Text = party.port<string>("guest.timer");
+            GuestAdd.Text = party.port<string>("guest.add");
+            GuestMove.Text = party.port<string>("guest.move");
         }
 
 
