@@ -187,6 +187,8 @@ namespace CtorGame {
         }
         public void end_game() {
             end_turn();
+            // The final turn is recorded too, so the result lands on the board it was scored on.
+            record_turn();
             finished = true;
             ports["done.visible"] = false;
             ports["stop.visible"] = false;
