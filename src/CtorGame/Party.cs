@@ -339,7 +339,7 @@ namespace CtorGame {
             }
 
             // Automatic captures happen before the turn is recorded, so each frame shows the board
-            // after captures.
+            // after captures; only the final frame, recorded by end_game, is taken without them.
             auto_take();
             record_turn();
             // The added and moved flags describe only the turn just ended and are cleared before
