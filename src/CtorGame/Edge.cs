@@ -1,6 +1,3 @@
-using System.Windows.Media.Effects;
-using System.Windows.Controls;
-
 namespace CtorGame
 {
     /// <summary>
