@@ -187,10 +187,10 @@ namespace CtorGame
 				draw_picture();
 				switch (team)
 				{
-					case 0: // граница для первого игрока
+					case Team.Owner: // граница для первого игрока
 						square.Stroke = new SolidColorBrush(Color.FromArgb(255, 0, 0, 255));
 						break;
-					case 1: // граница для второго игрока
+					case Team.Guest: // граница для второго игрока
 						square.Stroke = new SolidColorBrush(Color.FromArgb(255, 255, 0, 0));
 						break;
 					default: // нет границы
@@ -202,13 +202,13 @@ namespace CtorGame
 			{ // рисуем круг для беспиксельного боя
 				switch (team)
 				{
-					case 0: // размер и цвет круга первого игрока
+					case Team.Owner: // размер и цвет круга первого игрока
 						// Tint fades from white toward the team colour as life rises from 0 to 1.
 						circle.Fill = new SolidColorBrush(Color.FromArgb(255, intensity(life), intensity(life), 255));
 						circle.Stroke = new SolidColorBrush(Color.FromArgb(255, 0, 0, 255));
 						circle.Visibility = Visibility.Visible;
 						break;
-					case 1: // размер и цвет круга второго игрока
+					case Team.Guest: // размер и цвет круга второго игрока
 						circle.Fill = new SolidColorBrush(Color.FromArgb(255, 255, intensity(life), intensity(life)));
 						circle.Stroke = new SolidColorBrush(Color.FromArgb(255, 255, 0, 0));
 						circle.Visibility = Visibility.Visible;
@@ -301,9 +301,9 @@ namespace CtorGame
 					// row).
 					if (pixels[n, m] == null)
 						skip_pixel(n, m);
-					else if (pixels[n, m].team == 0)
+					else if (pixels[n, m].team == Team.Owner)
 						put_pixel(n, m, intensity(pixels[n, m].life), intensity(pixels[n, m].life), 255);
-					else if (pixels[n, m].team == 1)
+					else if (pixels[n, m].team == Team.Guest)
 						put_pixel(n, m, 255, intensity(pixels[n, m].life), intensity(pixels[n, m].life));
 				}
 			}
@@ -333,7 +333,7 @@ namespace CtorGame
 		{
 			// Only a team-0 chip grows into neighbouring cells directly; slime of team 1 is spread
 			// afterwards by grow_goo regardless of the chip passed.
-			if (chip != null && chip.team == 0)
+			if (chip != null && chip.team == Team.Owner)
 				grow_bot(chip, bot_growth_amount);
 			grow_goo(goo_growth_amount);
 			// fight runs last so it sees this turn's growth.
@@ -495,8 +495,7 @@ namespace CtorGame
 				return false;
 
 			// найдем число пустых соседей
-			count = count_neighbors(i, j, -1);
-			// Team -1 here stands for empty neighbours, matching Team.None.
+			count = count_neighbors(i, j, Team.None);
 			if (count == 0)
 				return false;
 
@@ -508,7 +507,7 @@ namespace CtorGame
 		{
 			// This can only come back null if the grid changed after the candidate was found; an
 			// earlier growth this turn may have filled the spot.
-			int[] coords = get_neighbor_coords(i, j, -1);
+			int[] coords = get_neighbor_coords(i, j, Team.None);
 			if (coords != null)
 				pixels[coords[0], coords[1]] = pixels[i, j];
 		}
@@ -621,7 +620,7 @@ namespace CtorGame
 				for (int i = i0 - 1; i <= i0 + 1; i++)
 					if (i != i0 || j != j0)
 						// если сосед пустой, а нужны пустые
-						if (pixels[i, j] == null && team == -1)
+						if (pixels[i, j] == null && team == Team.None)
 							count++;
 						// если у соседа нужный цвет
 						else if (pixels[i, j] != null && pixels[i, j].team == team)
@@ -637,7 +636,7 @@ namespace CtorGame
 				for (int i = i0 - 1; i <= i0 + 1; i++)
 					if (i != i0 || j != j0)
 						// если сосед пустой, а нужны пустые
-						if (pixels[i, j] == null && team == -1)
+						if (pixels[i, j] == null && team == Team.None)
 							list.Add(new int[]{ i, j });
 						// если у соседа нужный цвет
 						else if (pixels[i, j] != null && pixels[i, j].team == team)

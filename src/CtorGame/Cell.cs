@@ -24,7 +24,7 @@ namespace CtorGame
         {
             if (chip == null)
             {
-                draw(-1, 0, 0);
+                draw(Team.None, 0, 0);
                 return;
             }
             if (play)
@@ -34,7 +34,7 @@ namespace CtorGame
                 if (show)
                     draw(chip.team, chip.life, 0);
                 else
-                    draw(-1, 0, 0);
+                    draw(Team.None, 0, 0);
             }
             else
                 draw(chip.team, chip.life, chip.touch); 

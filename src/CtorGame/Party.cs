@@ -466,7 +466,7 @@ namespace CtorGame {
                 if (chip != null) {
                     // The cell was chosen because it has at least one empty orthogonal neighbour,
                     // so get_random never returns null here.
-                    move_chip(chip, get_random(get_close_neighbors(chip, -1)));
+                    move_chip(chip, get_random(get_close_neighbors(chip, Team.None)));
                     continue;
                 }
                 break;
@@ -474,7 +474,7 @@ namespace CtorGame {
             while (teams[turn].move > 0) {
                 var chip = find_random_attack_cell_where_X_defence_and_1_or_more_close_empty(3);
                 if (chip != null) {
-                    move_chip(chip, get_random(get_close_neighbors(chip, -1)));
+                    move_chip(chip, get_random(get_close_neighbors(chip, Team.None)));
                     continue;
                 }
                 break;
@@ -489,7 +489,7 @@ namespace CtorGame {
             while (teams[turn].add > 0) {
                 rsc = find_random_defence_cell_where_X_attack_and_Y_or_more_empty(4, 1);
                 if (rsc != null) {
-                    add_chip(get_random(get_neighbors(rsc, -1)));
+                    add_chip(get_random(get_neighbors(rsc, Team.None)));
                     continue;
                 }
                 break;
@@ -498,10 +498,10 @@ namespace CtorGame {
             while (teams[turn].add > 1) {
                 rsc = find_random_defence_cell_where_X_attack_and_Y_or_more_empty(3, 2);
                 if (rsc != null) {
-                    add_chip(get_random(get_neighbors(rsc, -1)));
+                    add_chip(get_random(get_neighbors(rsc, Team.None)));
                     // The second pick is made after the first chip is placed, so it cannot land on
                     // the same cell; with only one empty neighbour left it returns null.
-                    add_chip(get_random(get_neighbors(rsc, -1)));
+                    add_chip(get_random(get_neighbors(rsc, Team.None)));
                     continue;
                 }
                 break;
@@ -509,7 +509,7 @@ namespace CtorGame {
             while (teams[turn].add > 0) {
                 rsc = find_random_defence_cell_where_X_attack_and_Y_or_more_empty(3, 1);
                 if (rsc != null) {
-                    add_chip(get_random(get_neighbors(rsc, -1)));
+                    add_chip(get_random(get_neighbors(rsc, Team.None)));
                     continue;
                 }
                 break;
@@ -625,7 +625,7 @@ namespace CtorGame {
                     var cell = cells[i, j];
                     if (chip(cell) && defence(cell.chip) 
                         && sum_neighbors(cell, attack_team()) == x
-                        && sum_neighbors(cell, -1) >= y) {//number of empty cells >= y
+                        && sum_neighbors(cell, Team.None) >= y) {//number of empty cells >= y
                         selection.Add(cell);
                     }
                 }
@@ -639,7 +639,7 @@ namespace CtorGame {
                     var cell = cells[i, j];
                     if (chip(cell) && attack(cell.chip) 
                         && sum_neighbors(cell, defence_team()) == x 
-                        && sum_close_neighbors(cell, -1) >= 1) {//number of empty cells around >= 1
+                        && sum_close_neighbors(cell, Team.None) >= 1) {//number of empty cells around >= 1
                         selection.Add(cell);
                     }
                 }
@@ -784,8 +784,8 @@ namespace CtorGame {
                     var j1 = torus(j);
                     if (self || i1 != i0 || j1 != j0) {
                         var t = cells[i1, j1].chip;
-                        // team -1 counts empty cells rather than chips of a team.
-                        if ((team == -1 && t == null) || (t != null && t.team == team)) {
+                        // Team.None counts empty cells rather than chips of a team.
+                        if ((team == Team.None && t == null) || (t != null && t.team == team)) {
                             sum += 1;
                         }
                     }
@@ -807,7 +807,7 @@ namespace CtorGame {
                     var j1 = torus(j);
                     if (i1 != i0 || j1 != j0) {
                         var t = cells[i1, j1].chip;
-                        if ((team == -1 && t == null) || (t != null && t.team == team)) {
+                        if ((team == Team.None && t == null) || (t != null && t.team == team)) {
                             selection.Add(cells[i1, j1]);
                         }
                     }
@@ -831,7 +831,7 @@ namespace CtorGame {
                         // Keeps only the four orthogonal neighbours, leaving out the diagonals.
                         if (i1 == i0 || j1 == j0) {
                             var t = cells[i1, j1].chip;
-                            if ((team == -1 && t == null) || (t != null && t.team == team)) {
+                            if ((team == Team.None && t == null) || (t != null && t.team == team)) {
                                 selection.Add(cells[i1, j1]);
                             }
                         }
@@ -866,8 +866,8 @@ namespace CtorGame {
             teams = new Team[2];
             teams[0] = new Team();
             teams[1] = new Team();
-            teams[0].code = 0;
-            teams[1].code = 1;
+            teams[0].code = Team.Owner;
+            teams[1].code = Team.Guest;
         }
         public void setup_field() {
             canvas.Children.Clear();
@@ -1016,8 +1016,8 @@ namespace CtorGame {
                 for (int j = 0; j < field_size; j++) {
                     var cell = cells[i, j];
                     cell.draw(cell.chip != null 
-                              && (cell.chip.team == 0 
-                                  || (cell.chip.team == 1 && guest_visible)), 
+                              && (cell.chip.team == Team.Owner 
+                                  || (cell.chip.team == Team.Guest && guest_visible)), 
                               play);
                 }
             }
